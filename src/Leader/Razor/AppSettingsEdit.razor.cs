@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using AppSetting;
 
-using SafeApp;
-
 using Radzen;
 using Radzen.Blazor;
 namespace Leader.Razor;
@@ -11,6 +9,8 @@ namespace Leader.Razor;
 public partial class AppSettingsEdit
 {
     private Dictionary<string, AppSettingGroup> _groups_0 = new();
+    string A, B;
+    DeletePopup delete_popup;
 
     protected override async Task OnInitializedAsync()
     {

@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Components;
 
 namespace Leader.Razor;
 
-public class DeletePopup : Popup
+public class DeletePopup : RadzenPopup
 {
     internal DeleteButton Current { get; set; }
 

@@ -149,7 +149,7 @@ public partial class LangEdit
         return Task.CompletedTask;
     }
 
-    Popup options_popup;
+    RadzenPopup options_popup;
     RadzenButton options_button;
     DeletePopup delete_popup;
 }

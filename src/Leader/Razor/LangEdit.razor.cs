@@ -8,6 +8,7 @@ public partial class LangEdit
 {
     [Microsoft.AspNetCore.Components.Inject]
     NavigationManager NavigationManager { get; set; } = default!;
+    string A, B, C, D;
 
     protected override async Task OnInitializedAsync()
     {

@@ -15,7 +15,7 @@ public partial class LogView
 
     protected override Task OnInitializedAsync()
     {
-        if (!string.IsNullOrWhiteSpace(logID))
+        if (string.IsNullOrWhiteSpace(logID))
         {
             NavigationManager.TryGetQueryString<string>("logID", out var _logID);
             logID = _logID;

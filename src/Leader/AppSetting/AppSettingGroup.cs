@@ -1,0 +1,5 @@
+namespace AppSetting;
+
+public class AppSettingGroup
+{
+}
