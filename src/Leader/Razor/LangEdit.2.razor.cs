@@ -3,12 +3,15 @@ using System.Data.SQLite;
 using System.Globalization;
 using System.Linq.Expressions;
 using System.Text;
+using System.Text.Json;
 using BlazorBootstrap;
 using Dapper;
 using Leader.Services;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
 using Radzen;
 using Radzen.Blazor;
 using Radzen.Blazor.Rendering;
@@ -114,9 +117,12 @@ public partial class LangEdit
             row.rows = rows.Where(x => x.Path == row.Path && x.Name == row.Name).ToDictionary(x => x.LCID);
     }
 
-    Task AddRow()
+    async Task AddRow()
     {
-        return Task.CompletedTask;
+        var row = new LangRow() { Path = "", Name = "", rows = new() };
+        rowsData.Insert(0, row);
+        await RefreshDataAsync(false);
+        await dataGrid.EditRow(row);
     }
     Task CancelEditRow(LangRow row)
     {
@@ -140,13 +146,96 @@ public partial class LangEdit
         rows_bak[row] = row.Clone();
         return dataGrid.EditRow(row);
     }
-    Task SaveRow(LangRow row)
+    /// <summary>
+    /// A text whose row came from the resource store goes back there, every other text to the data store;
+    /// a changed Path or Name moves the key in both stores.
+    /// </summary>
+    async Task SaveRow(LangRow row)
     {
-        return Task.CompletedTask;
+        rows_bak.TryGetValue(row, out var oldrow);
+        try
+        {
+            using var data = ConfigDb.Instance.OpenConfigDb;
+            using var resdb = res.OpenResourceDB();
+            foreach (var db in new[] { data, resdb })
+            {
+                if (oldrow != null && (oldrow.Path != row.Path || oldrow.Name != row.Name))
+                    db.Execute("UPDATE Lang SET Path = @Path, Name = @Name WHERE Path = @OldPath AND Name = @OldName",
+                        new { row.Path, row.Name, OldPath = oldrow.Path, OldName = oldrow.Name });
+            }
+            foreach (var pair in row.rows.Where(x => x.Value.Text != null))
+            {
+                (pair.Value.IsRes == 1 ? resdb : data).Execute("INSERT OR REPLACE INTO Lang (Path, Name, LCID, Text) VALUES (@Path, @Name, @LCID, @Text)",
+                    new { row.Path, row.Name, LCID = pair.Key, pair.Value.Text });
+            }
+            rows_bak.Remove(row);
+
+            dataGrid.CancelEditRow(row);
+            await RefreshDataAsync(false);
+        }
+        catch (Exception ex)
+        {
+            msg_err(ex);
+        }
     }
-    Task DeleteRow(LangRow row)
+    async Task DeleteRow(LangRow row)
     {
-        return Task.CompletedTask;
+        try
+        {
+            using var data = ConfigDb.Instance.OpenConfigDb;
+            using var resdb = res.OpenResourceDB();
+            foreach (var db in new[] { data, resdb })
+                db.Execute("DELETE FROM Lang WHERE Path = @Path AND Name = @Name", new { row.Path, row.Name });
+            rowsData.Remove(row);
+
+            await RefreshDataAsync(false);
+        }
+        catch (Exception ex)
+        {
+            msg_err(ex);
+        }
+    }
+
+    async Task Download(string name, Func<byte[]> content)
+    {
+        try
+        {
+            using var stream = new DotNetStreamReference(new MemoryStream(content()));
+            await js.InvokeVoidAsync("downloadFile", name, stream);
+        }
+        catch (Exception ex)
+        {
+            msg_err(ex);
+        }
+    }
+
+    Task DownloadResources() => Download("Resources.resdb", () => File.ReadAllBytes(res.FileName));
+
+    Task ExportLang() => Download("data.Lang.json", () =>
+    {
+        using var db = ConfigDb.Instance.OpenConfigDb;
+        return JsonSerializer.SerializeToUtf8Bytes(db.Query<ViewLangExtensions.LangRow>("SELECT Path, Name, LCID, Text FROM Lang"));
+    });
+
+    /// <summary>
+    /// Writes the rows of an exported data.Lang.json into the data store; a row with the same key is replaced.
+    /// </summary>
+    async Task ImportLang(InputFileChangeEventArgs e)
+    {
+        try
+        {
+            var rows = await JsonSerializer.DeserializeAsync<List<ViewLangExtensions.LangRow>>(e.File.OpenReadStream(64 << 20));
+            using var db = ConfigDb.Instance.OpenConfigDb;
+            using var transaction = db.BeginTransaction();
+            db.Execute("INSERT OR REPLACE INTO Lang (Path, Name, LCID, Text) VALUES (@Path, @Name, @LCID, @Text)", rows, transaction);
+            transaction.Commit();
+
+            await RefreshDataAsync();
+        }
+        catch (Exception ex)
+        {
+            msg_err(ex);
+        }
     }
 
     RadzenPopup options_popup;

@@ -16,3 +16,12 @@ function clearWatchdog() {
     clearTimeout(watchdog);
     watchdog = setTimeout(() => location.reload(), 30000);
 }
+
+async function downloadFile(name, streamRef) {
+    const url = URL.createObjectURL(new Blob([await streamRef.arrayBuffer()]));
+    const a = document.createElement('a');
+    a.href = url;
+    a.download = name;
+    a.click();
+    URL.revokeObjectURL(url);
+}
