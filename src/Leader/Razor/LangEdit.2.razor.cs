@@ -157,9 +157,9 @@ public partial class LangEdit
         {
             using var data = ConfigDb.Instance.OpenConfigDb;
             using var resdb = res.OpenResourceDB();
-            foreach (var db in new[] { data, resdb })
+            if (oldrow != null && (oldrow.Path != row.Path || oldrow.Name != row.Name))
             {
-                if (oldrow != null && (oldrow.Path != row.Path || oldrow.Name != row.Name))
+                foreach (var db in new[] { data, resdb })
                     db.Execute("UPDATE Lang SET Path = @Path, Name = @Name WHERE Path = @OldPath AND Name = @OldName",
                         new { row.Path, row.Name, OldPath = oldrow.Path, OldName = oldrow.Name });
             }
