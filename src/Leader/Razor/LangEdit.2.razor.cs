@@ -117,6 +117,8 @@ public partial class LangEdit
             row.rows = rows.Where(x => x.Path == row.Path && x.Name == row.Name).ToDictionary(x => x.LCID);
     }
 
+    const string UpsertLang = "INSERT OR REPLACE INTO Lang (Path, Name, LCID, Text) VALUES (@Path, @Name, @LCID, @Text)";
+
     async Task AddRow()
     {
         var row = new LangRow() { Path = "", Name = "", rows = new() };
@@ -165,7 +167,7 @@ public partial class LangEdit
             }
             foreach (var pair in row.rows.Where(x => x.Value.Text != null))
             {
-                (pair.Value.IsRes == 1 ? resdb : data).Execute("INSERT OR REPLACE INTO Lang (Path, Name, LCID, Text) VALUES (@Path, @Name, @LCID, @Text)",
+                (pair.Value.IsRes == 1 ? resdb : data).Execute(UpsertLang,
                     new { row.Path, row.Name, LCID = pair.Key, pair.Value.Text });
             }
             rows_bak.Remove(row);
@@ -227,7 +229,7 @@ public partial class LangEdit
             var rows = await JsonSerializer.DeserializeAsync<List<ViewLangExtensions.LangRow>>(e.File.OpenReadStream(64 << 20));
             using var db = ConfigDb.Instance.OpenConfigDb;
             using var transaction = db.BeginTransaction();
-            db.Execute("INSERT OR REPLACE INTO Lang (Path, Name, LCID, Text) VALUES (@Path, @Name, @LCID, @Text)", rows, transaction);
+            db.Execute(UpsertLang, rows, transaction);
             transaction.Commit();
 
             await RefreshDataAsync();
