@@ -41,6 +41,8 @@ public class LangEditTests : PageTest
     [Fact]
     public void Load_shows_each_key_of_both_stores_and_switches_hide_language_columns()
     {
+        // A text in both stores shows once, the data store's, as the views read it.
+        Res("INSERT INTO Lang VALUES ('/P', 'A', 1033, 'res A en')");
         var cut = RenderPage();
         // Path descending: /Q first.
         Assert.Contains("data B", cut.FindAll("tbody tr")[0].TextContent);

@@ -107,6 +107,7 @@ public partial class LangEdit
         // terminator would break the query.
         sql.Replace(';', ' ');
         // IsRes marks the source of each text: 1 for the resource store, 0 for the data store.
+        // A text in both stores is taken from the data store, as ViewLang reads it.
         var rows = db.Query<LangRow>($"""
             SELECT * FROM (
             SELECT *, 1 as IsRes FROM Lang UNION
@@ -114,7 +115,7 @@ public partial class LangEdit
             WHERE (Path, Name) IN ({sql})
             """);
         foreach (var row in rowsData)
-            row.rows = rows.Where(x => x.Path == row.Path && x.Name == row.Name).ToDictionary(x => x.LCID);
+            row.rows = rows.Where(x => x.Path == row.Path && x.Name == row.Name).OrderBy(x => x.IsRes).DistinctBy(x => x.LCID).ToDictionary(x => x.LCID);
     }
 
     const string UpsertLang = "INSERT OR REPLACE INTO Lang (Path, Name, LCID, Text) VALUES (@Path, @Name, @LCID, @Text)";
