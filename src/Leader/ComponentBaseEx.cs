@@ -20,7 +20,7 @@ using Radzen.Blazor;
 
 namespace Leader
 {
-    public class ComponentBaseEx : ComponentBase
+    public class ComponentBaseEx : ComponentBase, IDisposable
     {
         [Inject]
         public NavigationManager NavigationManager { get; set; }
@@ -44,12 +44,19 @@ namespace Leader
             base.OnAfterRender(firstRender);
 
             // The loop starts once per instance, and url is captured here so a later navigation
-            // can be detected.
+            // can be detected. The lock holds AutoUpdate back until task is set.
             if (firstRender)
             {
                 this.url = NavigationManager.Uri;
-                this.task = Task.Run(AutoUpdate);
+                lock (tasks)
+                    this.task = Task.Run(AutoUpdate);
             }
+        }
+
+        private bool disposed;
+        public void Dispose()
+        {
+            disposed = true;
         }
 
         /// <summary>
@@ -86,9 +93,9 @@ namespace Leader
                 {
                     var count = tasks.Count;  //Debug
 
-                    // The loop ends when a page has navigated away or when there is no
-                    // HttpContext. Either way the finally block runs OnPageClose.
-                    if (IsPage && NavigationManager.Uri != url)
+                    // The loop ends when the component is disposed, when a page has navigated away or
+                    // when there is no HttpContext. In each case the finally block runs OnPageClose.
+                    if (disposed || IsPage && NavigationManager.Uri != url)
                         break;
 
                     if (HttpContext == null)
