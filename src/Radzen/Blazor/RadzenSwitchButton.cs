@@ -50,15 +50,15 @@ namespace Radzen.Blazor
         /// Handles the <see cref="E:Click" /> event.
         /// </summary>
         /// <param name="args">The <see cref="MouseEventArgs" /> instance containing the event data.</param>
-        public override Task OnClick(MouseEventArgs args)
+        public override async Task OnClick(MouseEventArgs args)
         {
             // Value flips before ValueChanged fires, so the callback receives the new state: false
             // becomes true and true is passed out.
             Value = !Value;
 
-            ValueChanged.InvokeAsync(Value);
+            await ValueChanged.InvokeAsync(Value);
 
-            return base.OnClick(args);
+            await base.OnClick(args);
         }
 
         /// <summary>
