@@ -20,9 +20,10 @@ public class AutoUpdateTests : PageTest
     {
         Services.GetRequiredService<IHttpContextAccessor>().HttpContext = new DefaultHttpContext();
         var closed = Render<Part>().Instance.closed.Task;
-        Assert.False(closed.Wait(300));
+        await Task.Delay(300);
+        Assert.False(closed.IsCompleted);
 
         await DisposeComponentsAsync();
-        Assert.True(closed.Wait(5000));
+        await closed.WaitAsync(TimeSpan.FromSeconds(5));
     }
 }
