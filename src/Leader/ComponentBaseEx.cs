@@ -91,8 +91,6 @@ namespace Leader
 
                 while (true)
                 {
-                    var count = tasks.Count;  //Debug
-
                     // The loop ends when the component is disposed, when a page has navigated away or
                     // when there is no HttpContext. In each case the finally block runs OnPageClose.
                     if (disposed || IsPage && NavigationManager.Uri != url)
@@ -196,7 +194,7 @@ namespace Leader
         /// Ascending, "a;b" Descending], Top 50, Skip null give " ORDER BY Name ASC LIMIT 50 OFFSET
         /// 0;". The trailing ';' ends the statement, so this must be the last clause.
         /// </summary>
-        public static void Sql_Load(LoadDataArgs e, StringBuilder sql1, string defaultField, bool limit = true, SortOrder defaultField_order = SortOrder.Descending)
+        public static void Sql_Load(LoadDataArgs e, StringBuilder sql, string defaultField, bool limit = true, SortOrder defaultField_order = SortOrder.Descending)
         {
             var n = 0;
             if (e.Sorts != null)
@@ -206,8 +204,8 @@ namespace Leader
                     if (!IsSafeIdentifier(d.Property))
                         continue;
 
-                    sql1.Append(n == 0 ? " ORDER BY " : ", ").Append(d.Property);
-                    sql1.Append(d.SortOrder == SortOrder.Ascending ? " ASC" : " DESC");
+                    sql.Append(n == 0 ? " ORDER BY " : ", ").Append(d.Property);
+                    sql.Append(d.SortOrder == SortOrder.Ascending ? " ASC" : " DESC");
                     n++;
                 }
             }
@@ -217,17 +215,17 @@ namespace Leader
             {
                 if (!String.IsNullOrEmpty(defaultField))
                 {
-                    sql1.Append(" ORDER BY ");
-                    sql1.Append(defaultField);
+                    sql.Append(" ORDER BY ");
+                    sql.Append(defaultField);
                     if (defaultField_order == SortOrder.Ascending)
-                        sql1.Append(" ASC ");
+                        sql.Append(" ASC ");
                     else
-                        sql1.Append(" DESC ");
+                        sql.Append(" DESC ");
                 }
             }
 
             if (limit)
-                sql1.AppendLine($" LIMIT {e.Top} OFFSET {e.Skip ?? 0};");
+                sql.AppendLine($" LIMIT {e.Top} OFFSET {e.Skip ?? 0};");
         }
 
         private static bool IsSafeIdentifier(string name)
