@@ -8,7 +8,7 @@ namespace Leader.Razor;
 
 public partial class AppSettingsEdit
 {
-    private Dictionary<string, AppSettingGroup> _groups_0 = new();
+    private Dictionary<string, AppSettingGroup> groups = new();
     string A, B;
     DeletePopup delete_popup;
 
