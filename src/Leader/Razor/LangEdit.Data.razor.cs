@@ -49,7 +49,7 @@ public partial class LangEdit
     {
         // LCID 127 is the invariant culture; the markup maps it to LCID 0 and shows it as the
         // always-visible default text column.
-        yield return CultureInfo.GetCultureInfo(127);
+        yield return CultureInfo.GetCultureInfo(lcid_null);
 
         foreach (var p in this.res.Languages.Actives)
             yield return p;
